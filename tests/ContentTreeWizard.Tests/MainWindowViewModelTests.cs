@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -242,7 +241,10 @@ namespace ContentTreeWizard.Tests
             MainWindowViewModel vm = new MainWindowViewModel();
             vm.UpdateFileViewModelFlags();
             vm.AddFiles(files.Select(item => this.ArtFile(item.Item1)));
-            vm.Files.Zip(files, (item, file) => item.SceneType = file.Item2).ToList();
+            foreach (Tuple<string, SceneType> file in files)
+            {
+                vm.Files.Single(item => item.Filepath == this.ArtFile(file.Item1)).SceneType = file.Item2;
+            }
             return vm;
         }
 

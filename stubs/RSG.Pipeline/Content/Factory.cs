@@ -20,9 +20,7 @@ namespace RSG.Pipeline.Content
         /// </summary>
         public static IEnumerable<string> GetFilenames(IBranch branch)
         {
-            List<string> filenames = new List<string>();
-            AddFilenames(Path.GetFullPath(branch.Content), filenames);
-            return filenames;
+            return LoadDocuments(branch).Keys;
         }
 
         /// <summary>
@@ -30,24 +28,35 @@ namespace RSG.Pipeline.Content
         /// </summary>
         public static IContentTree CreateTree(IBranch branch)
         {
-            return new ContentTree(branch, GetFilenames(branch).Select(filename => XDocument.Load(filename)));
+            return new ContentTree(branch, LoadDocuments(branch).Values);
         }
 
         /// <summary>
-        /// Adds filename, when on disk and not yet added, then the files it includes.
+        /// Loads the branch's content files by full path, the root content file first.
         /// </summary>
-        private static void AddFilenames(string filename, List<string> filenames)
+        private static IDictionary<string, XDocument> LoadDocuments(IBranch branch)
         {
-            if (!File.Exists(filename) || filenames.Contains(filename, StringComparer.OrdinalIgnoreCase))
+            IDictionary<string, XDocument> documents = new Dictionary<string, XDocument>(StringComparer.OrdinalIgnoreCase);
+            AddDocuments(Path.GetFullPath(branch.Content), documents);
+            return documents;
+        }
+
+        /// <summary>
+        /// Loads filename, when on disk and not yet loaded, then the files it includes.
+        /// </summary>
+        private static void AddDocuments(string filename, IDictionary<string, XDocument> documents)
+        {
+            if (!File.Exists(filename) || documents.ContainsKey(filename))
             {
                 return;
             }
-            filenames.Add(filename);
+            XDocument document = XDocument.Load(filename);
+            documents.Add(filename, document);
 
             string directory = Path.GetDirectoryName(filename);
-            foreach (XElement include in XDocument.Load(filename).Descendants().Where(item => item.Name.LocalName == "include"))
+            foreach (XElement include in document.Descendants().Where(item => item.Name.LocalName == "include"))
             {
-                AddFilenames(Path.GetFullPath(Path.Combine(directory, (string)include.Attribute("href"))), filenames);
+                AddDocuments(Path.GetFullPath(Path.Combine(directory, (string)include.Attribute("href"))), documents);
             }
         }
     }
