@@ -411,7 +411,7 @@ namespace ContentTreeWizard
                     // Expects graphml and graph elements with no namespace, the shape created
                     // above.
                     XElement elem = doc.XPathSelectElement("/graphml/graph");
-                    AddContentTreeElementsForAllFiles(elem);
+                    AddContentTreeElementsForAllFiles(elem, (SceneType)i);
                     doc.Save(filepath);
 
                     if (newContent)
@@ -427,9 +427,11 @@ namespace ContentTreeWizard
             }
         }
 
-        private void AddContentTreeElementsForAllFiles(XElement elem)
+        private void AddContentTreeElementsForAllFiles(XElement elem, SceneType sceneType)
         {
-            foreach(Tuple<FileViewModel, FileViewModel> mapPropPair in GetMapPropPairs())
+            // Only the files of the given scene type are written. Map/prop pairs are all map
+            // files, so they go only into the map file.
+            foreach(Tuple<FileViewModel, FileViewModel> mapPropPair in GetMapPropPairs().Where(pair => sceneType == SceneType.Map))
             {
                 // Item1 is the map and Item2 the prop file. A half with no partner is added like
                 // any other scene, with archetypes and entities both on.
@@ -449,7 +451,7 @@ namespace ContentTreeWizard
 
             // Map files are left out here because they are already written through the pairs
             // above.
-            foreach (FileViewModel fileVm in this.Files.Where(item => !item.ExistsInContentTree && item.SceneType != SceneType.Map))
+            foreach (FileViewModel fileVm in this.Files.Where(item => !item.ExistsInContentTree && item.SceneType == sceneType && item.SceneType != SceneType.Map))
             {
                 // Archetype and entity flags per type: Interior and Props archetypes only, LOD
                 // both, Occlusion entities only.
@@ -905,7 +907,7 @@ namespace ContentTreeWizard
             if (exportProcess)
             {
                 retval.Add(new XElement("data",
-                    new XAttribute("key", "processor"),
+                    new XAttribute("key", "export_process"),
                     "true"));
             }
             return retval;

@@ -119,6 +119,9 @@ namespace ContentTreeWizard.Tests
 
             Assert.Equal(new[] { "maps.xml", "content_auto_generated_map.xml", "content_auto_generated_props.xml" }, this.Includes());
             Assert.DoesNotContain(":old:source", NodeIds(this.Generated("map")));
+            Assert.DoesNotContain(":block:source", NodeIds(this.Generated("props")));
+            XElement exportEdge = this.Generated("map").Descendants("edge").First(item => (string)item.Attribute("target") == ":block:export");
+            Assert.Equal(new[] { "processor", "export_process" }, exportEdge.Elements("data").Select(item => (string)item.Attribute("key")));
             XElement change = Assert.Single(this.LoadChanges().Root.Elements("change"));
             Assert.Equal(String.Format(StringTable.SummaryPage_P4ChangelistDescription,
                 String.Format("{0} - Map\n{1} - Props", this.ArtFile("block.max"), this.ArtFile("crate.max"))),
