@@ -381,7 +381,7 @@ namespace ContentTreeWizard
                     // E.g. "content_auto_generated" + "_map.xml" gives
                     // "content_auto_generated_map.xml", written next to the branch root content
                     // file.
-                    string filename = newFilename += string.Format("_{0}.xml", ending.ToLower());
+                    string filename = newFilename + string.Format("_{0}.xml", ending.ToLower());
                     string filepath = Path.Combine(Path.GetDirectoryName(branch.Content), filename);
 
                     // Determine if this file already exists or not
@@ -708,7 +708,6 @@ namespace ContentTreeWizard
 
         private string DetermineOutfitType(string filename)
         {
-            string checkType = "other";
             // The match is case-sensitive and "mp_f_" is checked first. Anything else is "other".
             if (filename.Contains("mp_f_"))
             {
@@ -718,12 +717,11 @@ namespace ContentTreeWizard
             {
                 return "male";
             }
-            return checkType;
+            return "other";
         }
 
         private XElement GetExistingChunk(XElement elem, string node, string attribute, string textToFind)
         {
-            XElement foundElem = null;
             IEnumerable<XElement> wantedElems = elem.Descendants(node);
             foreach (XElement potentialElem in wantedElems)
             {
@@ -735,7 +733,7 @@ namespace ContentTreeWizard
                 }
             }
 
-            return foundElem;
+            return null;
         }
 
         private bool IsChunkMissing(XElement elem, string node, string attribute, string itemToFind)
