@@ -61,7 +61,7 @@ namespace ContentTreeWizard.Tests
         }
         #endregion // Constructor
 
-        #region Jobs
+        #region Wizard steps
         [Fact]
         public void Start_ListsProjectsAndChoosesDefaultBranches()
         {
@@ -134,7 +134,7 @@ namespace ContentTreeWizard.Tests
             MainWindowViewModel next = this.CreateViewModel(Tuple.Create("block.max", SceneType.Map));
             Assert.True(next.Files.Single().ExistsInContentTree);
         }
-        #endregion // Jobs
+        #endregion // Wizard steps
 
         #region Rules
         [Fact]
