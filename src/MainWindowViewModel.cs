@@ -411,7 +411,7 @@ namespace ContentTreeWizard
                     // Expects graphml and graph elements with no namespace, the shape created
                     // above.
                     XElement elem = doc.XPathSelectElement("/graphml/graph");
-                    AddContentTreeElementsForAllFiles(elem, (SceneType)i);
+                    AddContentTreeElementsForAllFiles(elem, items);
                     doc.Save(filepath);
 
                     if (newContent)
@@ -427,11 +427,9 @@ namespace ContentTreeWizard
             }
         }
 
-        private void AddContentTreeElementsForAllFiles(XElement elem, SceneType sceneType)
+        private void AddContentTreeElementsForAllFiles(XElement elem, IEnumerable<FileViewModel> files)
         {
-            // Only the files of the given scene type are written. Map/prop pairs are all map
-            // files, so they go only into the map file.
-            foreach(Tuple<FileViewModel, FileViewModel> mapPropPair in GetMapPropPairs().Where(pair => sceneType == SceneType.Map))
+            foreach(Tuple<FileViewModel, FileViewModel> mapPropPair in GetMapPropPairs(files))
             {
                 // Item1 is the map and Item2 the prop file. A half with no partner is added like
                 // any other scene, with archetypes and entities both on.
@@ -451,7 +449,7 @@ namespace ContentTreeWizard
 
             // Map files are left out here because they are already written through the pairs
             // above.
-            foreach (FileViewModel fileVm in this.Files.Where(item => !item.ExistsInContentTree && item.SceneType == sceneType && item.SceneType != SceneType.Map))
+            foreach (FileViewModel fileVm in files.Where(item => item.SceneType != SceneType.Map))
             {
                 // Archetype and entity flags per type: Interior and Props archetypes only, LOD
                 // both, Occlusion entities only.
@@ -491,10 +489,10 @@ namespace ContentTreeWizard
             }
         }
 
-        private ICollection<Tuple<FileViewModel, FileViewModel>> GetMapPropPairs()
+        private ICollection<Tuple<FileViewModel, FileViewModel>> GetMapPropPairs(IEnumerable<FileViewModel> files)
         {            
             IDictionary<string, Tuple<FileViewModel, FileViewModel>> mapPropPairs = new Dictionary<string, Tuple<FileViewModel, FileViewModel>>();
-            foreach (FileViewModel fileVm in this.Files.Where(item => !item.ExistsInContentTree && item.SceneType == SceneType.Map))
+            foreach (FileViewModel fileVm in files.Where(item => item.SceneType == SceneType.Map))
             {
                 // Lower-casing and removing "_props" make "City_01.max" and "city_01_props.max"
                 // share the key "city_01", so the two are paired. A later file with the same key
